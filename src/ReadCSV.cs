@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ReadCSV: MonoBehaviour
+{
+   
+    /// <summary>
+    /// Static, so rows from every ReadCSV instance and every Start call pile up in one list.
+    /// </summary>
+    public static List<string[]> csvDatas = new List<string[]>();
+    public TextAsset csvFile;
+    void Start()
+    {
+        // Turning "\r" into "\n" splits CRLF, CR and LF endings alike; a CRLF pair leaves an empty
+        // line, which is skipped below.
+        string[] lines = csvFile.text.Replace("\r", "\n").Split('\n');
+        foreach (string line in lines)
+        {
+            if (line == string.Empty)
+            { continue; }
+            csvDatas.Add(line.Split(','));
+        }
+    }
+
+}
