@@ -19,7 +19,8 @@ public class CloudManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // プレイヤーの名前をインプットフィールドにセット
-        GameObject.Find("NameInput").GetComponent<InputField>().text = PlayerPrefs.GetString(PLAYER_NAME_KEY);
+        // Read from PreviewLabs.PlayerPrefs, the store ResultManager reads (was UnityEngine's).
+        GameObject.Find("NameInput").GetComponent<InputField>().text = PreviewLabs.PlayerPrefs.GetString(PLAYER_NAME_KEY);
 	}
     
     /**
@@ -207,7 +208,8 @@ public class CloudManager : MonoBehaviour {
 
     /** プレイヤー名の保存*/
     private void savePlayerName(string s){
-        PlayerPrefs.SetString (PLAYER_NAME_KEY, s);
-        PlayerPrefs.Save ();
+        // Saved to PreviewLabs.PlayerPrefs, where ResultManager reads "playerName" (was UnityEngine's).
+        PreviewLabs.PlayerPrefs.SetString (PLAYER_NAME_KEY, s);
+        PreviewLabs.PlayerPrefs.Flush ();
     }
 }

@@ -4,7 +4,7 @@ using SocialConnector;
 using UnityEngine.UI;
 
 /// <summary>
-/// Takes a screenshot and sets the hashtag text, but never calls a share method.
+/// Takes a screenshot, sets the hashtag text and shares both through SocialConnector.
 /// </summary>
 public class SNSShare : MonoBehaviour
 {
@@ -41,6 +41,7 @@ public class SNSShare : MonoBehaviour
             URL = string.Empty;
         }
         yield return new WaitForSeconds(1.0f);
+        SocialConnector.SocialConnector.Share(text, URL, imagePath);    // it took the screenshot but never shared
         // The Image comes back after a one-second wait, well after the capture has finished.
         GameObject.Find("TwitterShare").GetComponent<Image>().enabled = true;
     }

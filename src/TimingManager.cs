@@ -25,6 +25,7 @@ public class TimingManager : MonoBehaviour {
 
     /** 初期化処理*/
     void initValue() {
+        BGMSet();   // BGMSet was never called, so the timing music never played
     }
 
     /** BGM設定*/
