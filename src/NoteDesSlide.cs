@@ -150,7 +150,7 @@ public class NoteDesSlide : MonoBehaviour {
 				Destroy(gameObject);
 			}
 			Notebool = true;
-		}else if(NowTime >= TargetTime + SafeArea) {
+		}else if(NowTime >= TargetTime + SafeArea && !Notebool) { // an auto-judged note was also counted a Miss
 			Debug.Log ("Miss," + NowTime + "," + TargetTime);
 			StatusUIManager.judge = 0;
 			StatusUIManager.judgeCount++;

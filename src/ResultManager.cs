@@ -395,7 +395,7 @@ public class ResultManager : MonoBehaviour
 		iTween.MoveFrom(obj, iTween.Hash("x", dis_x, "time", 0.8f, "delay", order * delay));
 	}
 
-	private void rotateKeyValue(int value)
+	private void rotateKeyValue(float value) // ValueTo sends floats; an int parameter never received them
 	{
 		GameObject value_back = GameObject.Find("KeyValue");
 		value_back.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, value);
