@@ -409,11 +409,11 @@ public static class Scenes
 		Btn("Retry", canvas, buttons.retryGame);
 		Btn("TwitterShare", canvas, buttons.twitterShare);
 
-		// The other share button, and the fade panel with its score text.
+		// The other share button, and the fade panel (clear until faded in); its score text is "Score".
 		SNSShare share = Add<SNSShare>("SNSShare");
 		Btn("SNSShareButton", canvas, share.twitterShare);
-		GameObject fade = Obj("FadeManager", canvas, typeof(Image), typeof(FadeManager));
-		Txt("FadeScore", fade);
+		GameObject fade = Obj("FadeManagerPanel", canvas, typeof(Image), typeof(FadeManager));
+		fade.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
 		FadeManager fm = fade.GetComponent<FadeManager>();
 		Btn("FadeInButton", canvas, fm.FadeIn);
 		Btn("FadeOutButton", canvas, fm.FadeOut);

@@ -40,7 +40,7 @@ public class TimingManager : MonoBehaviour {
 
     /** ノート生成*/
     private void createNote() {
-        if (GameTimeGet.gameTime > 3.0f && GameTimeGet.gameTime < 3.1) {
+        if (GameTimeGet.gameTime > 3.0f && GameTimeGet.gameTime < 3.1 && newNote == null) {  // one note, not one each frame of the window
             newNote = Instantiate(timingNote, new Vector3(-9.5f, 0, 0), Quaternion.identity);
             noteObjT = newNote.GetComponent<NoteDesTiming>();
             noteObjT.BarNum = 5;
