@@ -124,8 +124,12 @@ public class NoteMaker : MonoBehaviour {
 			NoteDesLong.Timelag = timelag;
 			noteLong.BarNum = bar;
 			noteLong.noteSpeed = noteSpeed;
-			noteLong.startTime = int.Parse(row[0]);
-			noteLong.endTime = int.Parse(row[3]);
+			// NoteDesLong shows the end note when the BGM's time passes endTime, so both times are given on
+			// the BGM's clock at the moment the note leaves the centre (was: chart ms, so the end came with
+			// the start); only their difference times the hold.
+			float shift = (noteDelay - bgmDelay - 7f / noteSpeed) * 1000f;
+			noteLong.startTime = int.Parse(row[0]) + shift;
+			noteLong.endTime = int.Parse(row[3]) + shift;
 			noteLong.AmazingArea = AmazingArea;
 			noteLong.RightArea = RightArea;
 			noteLong.SafeArea = SafeArea;

@@ -59,6 +59,16 @@ public class PlayTests : GameTest
 		p = Position("NoteSingle(Clone)", "NoteObj");
 		Assert.InRange(p.x, 6.8f, 7.05f);
 		Assert.Equal(0f, p.y);
+		// "4114,long,2,4971" on TouchBarBaseL3 (y -2): its start at the bar on time, and, held, its end.
+		At(first + 2.743f);
+		Run("wait 0.0166");
+		Assert.InRange(Position("NoteLong(Clone)", "NoteLongStart").x, -7.05f, -6.8f);
+		Run("touch TouchBarBaseL3");
+		At(first + 3.6f);
+		Run("wait 0.0166");
+		p = Position("NoteLong(Clone)", "NoteLongEnd(Clone)");
+		Assert.InRange(p.x, -7.05f, -6.6f);
+		Assert.Equal(-2f, p.y);
 		// The first note, left alone, was judged against its time.
 		string miss = Log.ToString().Split('\n').First(l => l.StartsWith("Miss,"));
 		Assert.Equal(first, float.Parse(miss.Split(',')[2], CultureInfo.InvariantCulture), 3);
