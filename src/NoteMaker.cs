@@ -93,7 +93,7 @@ public class NoteMaker : MonoBehaviour {
 			createNote(row, time - now);
 			if(row[1] == "long"){
 				lastTime = Mathf.Max(lastTime, int.Parse(row[3]) / 1000f + noteDelay);
-			}else{
+			}else if(row[1] != "line"){ //拍線はノーツではない
 				lastTime = Mathf.Max(lastTime, time);
 			}
 			nextRow++;

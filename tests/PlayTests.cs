@@ -221,8 +221,8 @@ public class PlayTests : GameTest
 		At(6.25f);
 		Assert.Equal((1, 0, 0, 1), Counts);
 		Assert.Equal(0, ResultManager.combo);
-		// The last row is at 30171 ms (34.151 s); two seconds after it the result comes.
-		At(35.9f);
+		// The last note is a long one ending at 29657 ms (33.637 s); two seconds after it the result comes.
+		At(35.5f);
 		Assert.Equal("Untitled", EngineHost.SceneName);
 		string screen = Run("wait 0.5", "show");
 		Assert.Equal("Result", EngineHost.SceneName);
