@@ -400,7 +400,10 @@ public static class Scenes
 		Obj("GageMeter", canvas, typeof(Image));
 		Txt("Percent", canvas);
 		Obj("Clear", canvas, typeof(Image));
-		Obj("FullCombo", canvas, typeof(Image));
+		// The full-combo label, clear until ResultManager fades it in.
+		Image fullCombo = Obj("FullCombo", canvas, typeof(Image)).GetComponent<Image>();
+		fullCombo.sprite = Art("FullCombo");
+		fullCombo.color = new Color(1f, 1f, 1f, 0f);
 		Txt("KeyValue", canvas);
 		Txt("KeyDiff", canvas);
 		Add<ResultManager>("ResultManager");

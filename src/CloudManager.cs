@@ -43,6 +43,7 @@ public class CloudManager : MonoBehaviour {
                 // 検索成功時の処理
                 // データストアに列が該当なかった時は新規データを作成
                 if (objList.Count == 0) {
+                    cloudObj = new NCMBObject("ScoreRanking"); // a new row each time: the one field object, once saved, was overwritten by the next entry
                     cloudObj["musicname"] = musicName;
                     cloudObj["level"] = level;
                     cloudObj["playername"] = playerName;

@@ -433,7 +433,7 @@ public class ResultManager : MonoBehaviour
 		if (!DebugManager.isAutoDelete && !DebugManager.configAuto)
 		{
 
-			if (score > music.getHighScore(level))
+			if ((int)score > music.getHighScore(level)) // compared as saved, (int): a tie with a fraction showed "+ 0"
 			{
 				// Posts only when this play beat the stored best. The value posted is the new
 				// score, and it is written locally right after the post is started.
@@ -449,7 +449,7 @@ public class ResultManager : MonoBehaviour
 				saveScoreRanking(GameInitializer.pureMusicname, GameInitializer.level, PreviewLabs.PlayerPrefs.GetString("playerName"), (int)music.getHighScore(level));//自己最高点よりも低得点の場合現在の自己最高点を保存
 				highScoreText.text = "- " + scoreDis.ToString();
 			}
-			else if (score == music.getHighScore(level))
+			else if ((int)score == music.getHighScore(level)) // (int) too, so such a tie still posts
 			{
 				saveScoreRanking(GameInitializer.pureMusicname, GameInitializer.level, PreviewLabs.PlayerPrefs.GetString("playerName"), (int)score);
 				highScoreText.text = string.Empty;
