@@ -57,15 +57,26 @@ public static class Commands
 
 	static string Click(string name)
 	{
-		// The mask blocks taps.
-		if (GameObject.Find("MaskPanel") != null) return "refused: MaskPanel is up";
-		GameObject go = Object(name, true);
+		// The mask blocks taps on what is drawn under it (before it in the hierarchy); a dialog
+		// drawn after it stays tappable.
+		GameObject mask = GameObject.Find("MaskPanel"), go = Object(name, true);
+		var order = DrawOrder();
+		if (mask != null && order.IndexOf(go.transform) < order.IndexOf(mask.transform)) return "refused: MaskPanel is up";
 		Selectable s = go.GetComponent<Button>() ?? (Selectable)go.GetComponent<Toggle>();
 		if (s == null) return "error: " + name + " is no button or toggle";
 		if (!s.enabled || !s.interactable) return "refused: " + name + " is not interactable";
 		if (s is Button b) b.onClick.Invoke();
 		else ((Toggle)s).isOn = true;
 		return "";
+	}
+
+	// Every live object's transform, roots in creation order, each followed by its children.
+	static System.Collections.Generic.List<Transform> DrawOrder()
+	{
+		var order = new System.Collections.Generic.List<Transform>();
+		void Add(Transform t) { order.Add(t); for (int i = 0; i < t.childCount; i++) Add(t.GetChild(i)); }
+		foreach (GameObject g in EngineHost.Objects.Where(g => g.transform.parent == null)) Add(g.transform);
+		return order;
 	}
 
 	static string Swipe(string dir)

@@ -307,6 +307,9 @@ public static class Scenes
 		Obj("TutorialImage", tutorial, typeof(Image));
 		Btn("TutorialButton", tutorial);
 
+		Panel("FadePanel", canvas);
+		Obj("MaskPanel", canvas, typeof(Image));
+		// The unlock dialog is drawn over the mask, which stays up while it is open.
 		GameObject unlock = Panel("UnLockPanel", canvas);
 		Txt("UnLockText1", unlock);
 		Txt("UnLockText2", unlock);
@@ -315,8 +318,6 @@ public static class Scenes
 		Btn("YesButton", unlock);
 		Btn("NoButton", unlock);
 		Btn("UnLockReturnButton", unlock);
-		Panel("FadePanel", canvas);
-		Obj("MaskPanel", canvas, typeof(Image));
 
 		SelectMusic sm = Add<SelectMusic>("SelectMusic");
 		Fill(sm, "DifToggle", dif);
