@@ -230,6 +230,9 @@ public static class Scenes
 		Txt("NeedText", needKey);
 		Txt("HaveText", needKey);
 		Btn("SoundTestButton", canvas, () => SoundManager.Instance.GetComponent<SoundTest>().SoundPlay());
+		Panel("FadePanel", canvas);
+		Obj("MaskPanel", canvas, typeof(Image));
+		// The unlock dialog is drawn over the mask, which stays up while it is open.
 		GameObject unlock = Panel("UnLockPanel", canvas);
 		Txt("UnLockText1", unlock);
 		Txt("UnLockText2", unlock);
@@ -238,8 +241,6 @@ public static class Scenes
 		Btn("YesButton", unlock);
 		Btn("NoButton", unlock);
 		Btn("ReturnButton", unlock);
-		Panel("FadePanel", canvas);
-		Obj("MaskPanel", canvas, typeof(Image));
 
 		SelectFolder sf = Add<SelectFolder>("SelectFolder");
 		Fill(sf, "InstrumentFolderButtons", inst);
