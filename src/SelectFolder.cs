@@ -588,7 +588,7 @@ public class SelectFolder : MonoBehaviour {
 		PreviewLabs.PlayerPrefs.Flush();
 		
 		// Unlocking can make more level folders available. The compact level array and its size
-		// are rebuilt, but folder_number[1] and the visible level labels keep their old values.
+		// are rebuilt; folder_number[1] keeps its value.
 		MusicDataManager.Instance.UpdateLevelFolder();
 		availableFolderNumber = MusicDataManager.Instance.availableLevelFolderNumber;					// 使えるLevelの個数
 		convert = MusicDataManager.Instance.convert;
@@ -596,6 +596,11 @@ public class SelectFolder : MonoBehaviour {
 		Folders[1] = new FolderData[availableFolderNumber];
 		for (int i = 0; i < availableFolderNumber; i ++) {
 			Folders[1][i] = MusicDataManager.Instance.Folders[1][convert[i]];
+		}
+		// Mended: the level labels kept the old folders, so a folder added by the unlock showed a
+		// neighbour's name; each button is relabelled from its slot, (i - center_obj[1]) places from centre.
+		for (int i = 0; i < FOLDER_BUTTON_NUMBER; i ++) {
+			LevelFolderName[i].text = Folders[1][(folder_number[1] + (i - center_obj[1] + 7) % 5 - 2 + FOLDER_NUMBER[1]) % FOLDER_NUMBER[1]].folderName.Replace("Level ", string.Empty);
 		}
 		
 		SoundManager.Instance.PlaySE("unlock");
