@@ -37,7 +37,8 @@ public static class Commands
 				Object(Arg(1), false).GetComponent<InputField>().text = line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim();
 				return "";
 			case "call": return Call(Object(Arg(1), false), Arg(2), w.Skip(3).ToArray());
-			case "set": return Set(Object(Arg(1), false), Arg(2), Arg(3));
+			// The value is the rest of the line, so a song name may hold spaces.
+			case "set": return Set(Object(Arg(1), false), Arg(2), Arg(3) + string.Concat(w.Skip(4).Select(s => " " + s)));
 			case "scene":
 				EngineHost.LoadScene(Arg(1));
 				return "";

@@ -139,7 +139,9 @@ public class StatusUIManager : MonoBehaviour {
 		player1JudgeText = GameObject.Find("P1Judge").GetComponent<Text>();
 		player2JudgeText = GameObject.Find("P2Judge").GetComponent<Text>();
 
-		isHardMode = Config.Hard;
+		// Mended: read the play's mode as GameInitializer set it (Config.Hard, or debugHardMode on the
+		// debug path); Config.Hard alone missed the debug path's hard mode.
+		isHardMode = GameInitializer.isHardMode;
 
 		if(isHardMode){
 			// In Hard the gauge keeps this sprite for the whole song.
