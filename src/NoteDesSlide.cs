@@ -159,6 +159,7 @@ public class NoteDesSlide : MonoBehaviour {
 			}
 			ResultManager.combo = 0;
 			ResultManager.missCount++;
+			calcPairValue(0); // its Miss case was never handed a miss
 			Destroy(gameObject);
 		}
 	}

@@ -196,6 +196,7 @@ public class NoteDesSwipe : MonoBehaviour {
 			Tbar.NoteDesCount++;
 			ResultManager.combo = 0;
 			ResultManager.missCount++;
+			calcPairValue(0); // its Miss case was never handed a miss
 			Destroy(gameObject);
 		}
 	}

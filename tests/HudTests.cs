@@ -158,6 +158,13 @@ public class HudTests : GameTest
 		screen = Run("show");
 		foreach (string s in new[] { "P1Score: 0001000", "P1Combo: 1", "P1Judge: Amazing", "P2Combo: 1" })
 			Assert.Contains(s, screen);
+		// A miss breaks its player's combo and shows as that player's judge.
+		Run("click AutoOffButton");
+		Until(() => ResultManager.missCount == 1);
+		EngineHost.Frame();
+		Assert.Equal(1, ResultManager.player1MissCount + ResultManager.player2MissCount);
+		Assert.Contains(ResultManager.player1MissCount == 1 ? "P1Judge: Miss" : "P2Judge: Miss", Run("show"));
+		Assert.Equal(0, ResultManager.player1MissCount == 1 ? ResultManager.player1Combo : ResultManager.player2Combo);
 	}
 
 	[Fact]
