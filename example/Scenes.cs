@@ -230,17 +230,7 @@ public static class Scenes
 		Txt("NeedText", needKey);
 		Txt("HaveText", needKey);
 		Btn("SoundTestButton", canvas, () => SoundManager.Instance.GetComponent<SoundTest>().SoundPlay());
-		Panel("FadePanel", canvas);
-		Obj("MaskPanel", canvas, typeof(Image));
-		// The unlock dialog is drawn over the mask, which stays up while it is open.
-		GameObject unlock = Panel("UnLockPanel", canvas);
-		Txt("UnLockText1", unlock);
-		Txt("UnLockText2", unlock);
-		Txt("UnLockText3", unlock);
-		Obj("Key2", unlock, typeof(Image));
-		Btn("YesButton", unlock);
-		Btn("NoButton", unlock);
-		Btn("ReturnButton", unlock);
+		FadeMaskAndUnlock(canvas, "ReturnButton");
 
 		SelectFolder sf = Add<SelectFolder>("SelectFolder");
 		Fill(sf, "InstrumentFolderButtons", inst);
@@ -249,6 +239,21 @@ public static class Scenes
 		Fill(sf, "LevelFolderName", names);
 		Fill(sf, "InstrumentFolderSprites", new[] { "Piano", "Guitar", "Violin", "Japanese", "Chiptune", "Asian", "Electric" }
 			.Select(n => Art("Folder" + n)).ToArray());
+	}
+
+	// The fade panel, the mask, and the unlock dialog drawn over the mask, which stays up while it is open.
+	static void FadeMaskAndUnlock(GameObject canvas, string returnButton)
+	{
+		Panel("FadePanel", canvas);
+		Obj("MaskPanel", canvas, typeof(Image));
+		GameObject unlock = Panel("UnLockPanel", canvas);
+		Txt("UnLockText1", unlock);
+		Txt("UnLockText2", unlock);
+		Txt("UnLockText3", unlock);
+		Obj("Key2", unlock, typeof(Image));
+		Btn("YesButton", unlock);
+		Btn("NoButton", unlock);
+		Btn(returnButton, unlock);
 	}
 
 	static Toggle[] DifToggles(GameObject parent, string suffix)
@@ -308,17 +313,7 @@ public static class Scenes
 		Obj("TutorialImage", tutorial, typeof(Image));
 		Btn("TutorialButton", tutorial);
 
-		Panel("FadePanel", canvas);
-		Obj("MaskPanel", canvas, typeof(Image));
-		// The unlock dialog is drawn over the mask, which stays up while it is open.
-		GameObject unlock = Panel("UnLockPanel", canvas);
-		Txt("UnLockText1", unlock);
-		Txt("UnLockText2", unlock);
-		Txt("UnLockText3", unlock);
-		Obj("Key2", unlock, typeof(Image));
-		Btn("YesButton", unlock);
-		Btn("NoButton", unlock);
-		Btn("UnLockReturnButton", unlock);
+		FadeMaskAndUnlock(canvas, "UnLockReturnButton");
 
 		SelectMusic sm = Add<SelectMusic>("SelectMusic");
 		Fill(sm, "DifToggle", dif);
