@@ -5,12 +5,10 @@ using System.IO;
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	public static class Input
@@ -46,17 +44,12 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressedNow; }
-		public static bool GetMouseButton(int button) { return button == 0 && held != null; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && releasedNow; }
 		public static int touchCount { get { return held != null || releasedNow ? 1 : 0; } }
 		public static Touch GetTouch(int index)
 		{
 			if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-			return new Touch
-			{
-				position = mousePosition,
-				phase = pressedNow ? TouchPhase.Began : releasedNow ? TouchPhase.Ended : TouchPhase.Stationary
-			};
+			return new Touch { position = mousePosition };
 		}
 	}
 
