@@ -21,7 +21,7 @@ public class MyPoint
     /// </summary>
     public void setMyPoint(int addition)
     {
-        this.mypoint += addition;
+        this.mypoint = getMyPoint() + addition;
         PreviewLabs.PlayerPrefs.SetInt("MyPoint", mypoint);
     }
 }

@@ -121,6 +121,15 @@ public class SongSelectTests : GameTest
 	}
 
 	[Fact]
+	public void TheKeyButtonAddsToTheBalanceLeftAfterASongUnlock()
+	{
+		Enter();
+		// siren's 300 of the 500 points spent after the settings panel read the balance.
+		Run("click LeftButton", "wait 2", "click JacketButton", "click YesButton", "wait 3", "click migiue", "wait 1", "click KeyUpButton");
+		Assert.Equal(1200, new MyPoint().getMyPoint());
+	}
+
+	[Fact]
 	public void TheTutorialShowsFourPagesThenFadesOutAndIsInactive()
 	{
 		Enter();
