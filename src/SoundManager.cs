@@ -32,6 +32,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			return;
 		}
 		DontDestroyOnLoad(gameObject);
+		// 保存された効果音量 (Config.Startが読むまでの分。以後はConfigの値で鳴る)
+		Config.SeVolume = PreviewLabs.PlayerPrefs.GetInt("SeVolume", 9);
 
 		if (atomSourceBGM == null)
 		{

@@ -94,14 +94,15 @@ public class OtherScreensTests : GameTest
 	}
 
 	[Fact]
-	public void SoundTestButtonPlaysAnEffectAlsoAfterComingBack()
+	public void SoundTestButtonPlaysAnEffectAtTheSavedVolumeAlsoAfterComingBack()
 	{
+		// Before song select has been opened: the default volume 9.
 		Run("wait 1", "click SoundTestButton", "wait 0.1");
-		Assert.Equal(1, Count(Log.ToString(), "play CueSheet_0/Clap1\n"));
+		Assert.Equal(1, Count(Log.ToString(), "play CueSheet_0/Clap1 volume 0.9\n"));
 		Run("click SquareButton", "wait 2", "click hidariue", "wait 2");
 		Assert.Equal("SelectFolder", EngineHost.SceneName);
 		Run("click SoundTestButton", "wait 0.1");
-		Assert.Equal(2, Count(Log.ToString().Replace("\r", ""), "play CueSheet_0/Clap1\n"));
+		Assert.Equal(2, Count(Log.ToString().Replace("\r", ""), "play CueSheet_0/Clap1 volume 0.9\n"));
 	}
 
 	[Fact]

@@ -25,7 +25,7 @@ public class CriAtomSource : MonoBehaviour
 		status = Status.Playing;
 		paused = false;
 		playedMs = startTime;
-		Debug.Log("CriAtomSource: play " + cueSheet + "/" + cueName);
+		Debug.Log("CriAtomSource: play " + cueSheet + "/" + cueName + " volume " + volume);
 	}
 
 	public void Stop() { status = Status.Stop; }
