@@ -60,7 +60,9 @@ public class NoteMaker : MonoBehaviour {
 		atomSourceBGM.cueSheet = "CueSheet_1"; //曲のキューシート (SoundManager, TimingManagerと同じ)
 		atomSourceBGM.androidUseLowLatencyVoicePool = true;
 
-		TextAsset chart = Resources.Load<TextAsset>("Charts/" + GameInitializer.musicName + "-" + GameInitializer.level);
+		// A song with no chart of its own at this level plays the placeholder chart.
+		TextAsset chart = Resources.Load<TextAsset>("Charts/" + GameInitializer.musicName + "-" + GameInitializer.level)
+			?? Resources.Load<TextAsset>("Charts/Placeholder");
 		// csvDatas is static and keeps the rows of earlier plays.
 		ReadCSV.csvDatas.Clear();
 		gameObject.AddComponent<ReadCSV>().csvFile = chart;

@@ -212,6 +212,16 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void ASongWithNoChartOfItsOwnPlaysThePlaceholderChartToTheResult()
+	{
+		string screen = Run("wait 1", "click SquareButton", "wait 2", "click RightButton", "wait 2", "click migiue", "wait 1",
+			"click AutoToggle", "click ReturnFromConfigButton", "wait 1", "click JacketButton", "wait 20", "show");
+		Assert.Equal("Result", EngineHost.SceneName);
+		foreach (string s in new[] { "MusicName: Gelid Doll", "MusicLevel: EASY  Lv.2", "Amazing: 10", "Miss: 0" })
+			Assert.Contains(s, screen);
+	}
+
+	[Fact]
 	public void ANoteLeftAloneIsAMissAndTheChartsEndLoadsTheResult()
 	{
 		StartPlay();
