@@ -164,6 +164,11 @@ public class SongSelectTests : GameTest
 		Assert.Equal(("6", "-1", "8"), (T("SpeedText"), T("CalibText"), T("SeVolumeText")));
 		Assert.True(Find<Toggle>("AutoToggle").isOn && Find<Toggle>("HardToggle").isOn && Config.Auto && Config.Hard);
 		Assert.Equal(1500, new MyPoint().getMyPoint());
+		// Tapped again, the toggles switch off, and that is read back too.
+		Run("click AutoToggle", "click HardToggle", "click ReturnFromConfigButton", "wait 1");
+		Restart();
+		Enter();
+		Assert.False(Config.Auto || Config.Hard || Find<Toggle>("AutoToggle").isOn);
 	}
 
 	[Fact]
