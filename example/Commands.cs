@@ -67,7 +67,7 @@ public static class Commands
 		if (s == null) return "error: " + name + " is no button or toggle";
 		if (!s.enabled || !s.interactable) return "refused: " + name + " is not interactable";
 		if (s is Button b) b.onClick.Invoke();
-		else ((Toggle)s).isOn = !((Toggle)s).isOn || ((Toggle)s).group != null;	// a tap flips a toggle; one of a group stays on
+		else if (s is Toggle t) t.isOn = !t.isOn || t.group != null;	// a tap flips a toggle; one of a group stays on
 		return "";
 	}
 
