@@ -63,8 +63,6 @@ public class NoteMaker : MonoBehaviour {
 		// A song with no chart of its own at this level plays the placeholder chart.
 		TextAsset chart = Resources.Load<TextAsset>("Charts/" + GameInitializer.musicName + "-" + GameInitializer.level)
 			?? Resources.Load<TextAsset>("Charts/Placeholder");
-		// csvDatas is static and keeps the rows of earlier plays.
-		ReadCSV.csvDatas.Clear();
 		gameObject.AddComponent<ReadCSV>().csvFile = chart;
 
 		// ReadCSV parses in its own Start, later than this, but StatusUIManager divides by maxCombo

@@ -5,7 +5,7 @@ public class ReadCSV: MonoBehaviour
 {
    
     /// <summary>
-    /// Static, so rows from every ReadCSV instance and every Start call pile up in one list.
+    /// Static; each Start replaces the rows with its own file's.
     /// </summary>
     public static List<string[]> csvDatas = new List<string[]>();
     public TextAsset csvFile;
@@ -14,6 +14,7 @@ public class ReadCSV: MonoBehaviour
         // Turning "\r" into "\n" splits CRLF, CR and LF endings alike; a CRLF pair leaves an empty
         // line, which is skipped below.
         string[] lines = csvFile.text.Replace("\r", "\n").Split('\n');
+        csvDatas.Clear();
         foreach (string line in lines)
         {
             if (line == string.Empty)

@@ -134,6 +134,7 @@ public class HudTests : GameTest
 		Assert.Contains("[PausePanel]", Run("wait 1", "show"));
 		Run("click RestartButton", "wait 0.5");
 		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(77, ReadCSV.csvDatas.Count);	// the chart's rows once, not again on top of the first start's
 		Assert.InRange(GameTimeGet.gameTime, 0.4f, 0.6f);
 		Assert.Contains("Score: 0000000", Run("show"));
 		Run("click PauseButton", "click BackButton", "wait 1");
