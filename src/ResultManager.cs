@@ -160,9 +160,8 @@ public class ResultManager : MonoBehaviour
 		// Androidプラットフォームの場合、絶対に下記設定をして下さい。
 		atomSourceBGM.androidUseLowLatencyVoicePool = true;
 
+		atomSourceBGM.loop = true;	// before Play, which takes the loop flag as it starts
 		atomSourceBGM.Play("ResultBGM");
-		// loop is set after Play has already started.
-		atomSourceBGM.loop = true;
 	}
 
 	private void displayMusicData()

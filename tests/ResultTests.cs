@@ -98,6 +98,7 @@ public class ResultTests : GameTest
 			"Rank: SS", "MaxCombo: 120", "Amazing: 100", "Right: 20", "Safe: 0", "Miss: 0", "GageMeter <gageImage>",
 			"Clear <fullComboResImage>", "FullCombo <FullCombo>");
 		Assert.DoesNotContain("Percent:", screen);
+		Assert.Contains("play CueSheet_2/ResultBGM volume 1 loop", Log.ToString());
 		Assert.Equal(Quaternion.Euler(0, 0, 1.8f * 80 + 180).z, Find<Image>("GageMeter").GetComponent<RectTransform>().rotation.z, 3);
 	}
 

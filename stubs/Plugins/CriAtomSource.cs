@@ -1,5 +1,5 @@
 // Stands in for CriAtomSource, the CRI ADX2 audio middleware's source component. No sound: Play
-// records the cue and counts the play time in milliseconds of unscaled frame time.
+// records the cue and its loop flag and counts the play time in milliseconds of unscaled frame time.
 using UnityEngine;
 
 public class CriAtomSource : MonoBehaviour
@@ -25,7 +25,7 @@ public class CriAtomSource : MonoBehaviour
 		status = Status.Playing;
 		paused = false;
 		playedMs = startTime;
-		Debug.Log("CriAtomSource: play " + cueSheet + "/" + cueName + " volume " + volume);
+		Debug.Log("CriAtomSource: play " + cueSheet + "/" + cueName + " volume " + volume + (loop ? " loop" : ""));
 	}
 
 	public void Stop() { status = Status.Stop; }
