@@ -49,6 +49,10 @@ public class CloudScoreSync : MonoBehaviour {
                     cloudObj.SaveAsync();
                 }
                 // 既に同プレイヤーネームがあればスコアを更新する
+                else if (score > System.Convert.ToInt32(objList[0]["score"])) {
+                    objList[0]["score"] = score;
+                    objList[0].SaveAsync();
+                }
                 else {
                     score = System.Convert.ToInt32(objList[0]["score"]);
                 }

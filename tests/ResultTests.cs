@@ -255,5 +255,11 @@ public class ResultTests : GameTest
 		Assert.Equal(700000, again.score);
 		Run("scene Ranking", "wait 0.2", "call CloudManager getScoreRanking " + song + " Hard");
 		Assert.Equal(new[] { "1 " + name + " 700000" }, Rows());
+		// A higher score than the saved one is saved, not replaced by it.
+		var higher = new CloudScoreSync(song, "Hard", name, 800000);
+		higher.saveScoreRanking();
+		Assert.Equal(800000, higher.score);
+		Run("scene Ranking", "wait 0.2", "call CloudManager getScoreRanking " + song + " Hard");
+		Assert.Equal(new[] { "1 " + name + " 800000" }, Rows());
 	}
 }
