@@ -267,6 +267,7 @@ public static class Scenes
 			toggles[i].group = group;
 			Obj("Kazari", Obj("Background", toggles[i].gameObject, typeof(Image)), typeof(Image));
 		}
+		toggles[0].isOn = true;	// a group as the editor leaves it: one toggle, Easy, on
 		return toggles;
 	}
 

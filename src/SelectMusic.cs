@@ -201,6 +201,15 @@ public class SelectMusic : MonoBehaviour
         // spread and never runs past the eight pages.
         Book.currentPage = 4;
         md = (MusicData)nowFolder.Musics[musicNumber];
+        // The level is taken before the texts below are filled from it.
+        if (folder_type == 0) //普通のフォルダの場合
+        {
+        }
+        else if (folder_type == 1) //自動生成フォルダの場合
+        {
+            //自動生成フォルダならフォルダ番号がそのまま難易度のインデックスとして使われているのでそれを持ってくる
+            level = (int)nowFolder.Difficulties[musicNumber];
+        }
         Kyokumei.text = md.getKyokumei();
         Kyokumei1.text = md.getKyokumei();
         Artist.text = md.getArtist();
@@ -294,14 +303,6 @@ public class SelectMusic : MonoBehaviour
         Illustrator1.text = md.getIllustrator();
         ScoreMaker.text = md.getScoreMaker(level);
         ScoreMaker1.text = md.getScoreMaker(level);
-        if (folder_type == 0) //普通のフォルダの場合
-        {
-        }
-        else if (folder_type == 1) //自動生成フォルダの場合
-        {
-            //自動生成フォルダならフォルダ番号がそのまま難易度のインデックスとして使われているのでそれを持ってくる
-            level = (int)nowFolder.Difficulties[musicNumber];
-        }
         // Setting isOn raises onValueChanged when the value changes, which runs DifToggleOnClick
         // and briefly shows the mask.
         DifToggle[level].isOn = true;

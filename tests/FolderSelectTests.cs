@@ -114,6 +114,12 @@ public class FolderSelectTests : GameTest
 			Assert.True(Find<Toggle>("Hard").isOn);
 			Run("click RightButton", "wait 2");
 		}
+		// Level 1 after Normal was chosen, its first song's Easy toggle already on: Easy's level shown.
+		Run("click Normal", "wait 1", "click hidariue", "wait 2", "click RightButton", "wait 1", "click RightButton", "wait 1");
+		Assert.Equal("Level 1", Name);
+		Run("click SquareButton", "wait 2");
+		Assert.Equal(("Fall into the sky", "Lv.1"), (Find<Text>("Kyokumei").text, Find<Text>("LevelText").text));
+		Assert.True(Find<Toggle>("Easy").isOn);
 	}
 
 	[Fact]
