@@ -199,6 +199,7 @@ public class NoteDesSingle : MonoBehaviour {
                     StatusUIManager.judgeCount++;
                     ResultManager.combo = 0;
                     ResultManager.missCount++;
+                    calcPairValue(0);
 					Debug.Log("Miss,"+NowTime+","+TargetTime);
                     Tbar.NoteDesCount++;
                     Destroy(this.gameObject);

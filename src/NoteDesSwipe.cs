@@ -124,6 +124,7 @@ public class NoteDesSwipe : MonoBehaviour {
 					StatusUIManager.judgeCount++;
 					ResultManager.combo = 0;
 					ResultManager.missCount++;
+					calcPairValue(0);
 					Debug.Log("MissA,"+ NowTime + "," + TargetTime);
 					Tbar.NoteDesCount += 1;
 					Destroy(gameObject);
@@ -184,6 +185,7 @@ public class NoteDesSwipe : MonoBehaviour {
 				StatusUIManager.judgeCount++;
 				ResultManager.combo = 0;
 				ResultManager.missCount++;
+				calcPairValue(0);
 				Debug.Log("MissB,"+ NowTime + "," + TargetTime);
 				Tbar.NoteDesCount += 1;
 				Destroy(gameObject);

@@ -98,10 +98,13 @@ public class PlayTests : GameTest
 		Assert.Equal(1000000 / 68.0 * (1 + 0.8 + 0.5), ResultManager.score, 1);
 		// 0.18 s early (between the Miss and Safe windows): both notes of the double are Misses.
 		At(9.466f - 0.18f);
-		int missed = ResultManager.missCount;
+		int missed = ResultManager.missCount, players = ResultManager.player1MissCount + ResultManager.player2MissCount;
 		Run("key F");
 		Assert.Equal(missed + 2, ResultManager.missCount);
 		Assert.Equal(0, ResultManager.combo);
+		// Each player's own miss too, their combos broken (the left lane's is player 2's, the right's player 1's).
+		Assert.Equal(players + 2, ResultManager.player1MissCount + ResultManager.player2MissCount);
+		Assert.Equal((0, 0), (ResultManager.player1Combo, ResultManager.player2Combo));
 		// On time: both notes of the double at once.
 		At(12.894f);
 		Run("key F");
@@ -193,9 +196,10 @@ public class PlayTests : GameTest
 		Assert.Equal(1, ResultManager.combo);
 		// "6857,swipe,1": let go on the bar itself is a Miss.
 		At(10.837f);
-		int missed = ResultManager.missCount;
+		int missed = ResultManager.missCount, player2 = ResultManager.player2MissCount;
 		Run("touch TouchBarBaseL2", "release", "wait 0.05");
 		Assert.Equal(missed + 1, ResultManager.missCount);
+		Assert.Equal(player2 + 1, ResultManager.player2MissCount);
 		Assert.Equal(1, ResultManager.amazingCount);
 	}
 
