@@ -103,9 +103,7 @@ public class NoteDesSingle : MonoBehaviour {
                 if (!Notebool) {
                     //effect
                     playEffect(3);//判定はAmazingで正しいことを証明するためにif文内に設置
-                    // Auto hits advance the lane queue here directly, because the touch path below
-                    // never runs its Notebool branch for them.
-                    Tbar.NoteDesCount++;
+                    // The Notebool branch below advances the lane queue, as for a touch.
                     Notebool = true;
                     ResultManager.combo++;
                     ResultManager.score = ResultManager.score + StatusUIManager.noteScore;
