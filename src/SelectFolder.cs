@@ -546,10 +546,9 @@ public class SelectFolder : MonoBehaviour {
 		
 		if (Folders[folder_type][folder_number[folder_type]].folderIsUnLocked) {
 			SelectMusic.folder_type = folder_type;
-			// folder_number is a compact index into Folders; convert maps it back to the manager's
-			// index. For the instrument carousel this still indexes convert, so it relies on
-			// convert being at least as long as the instrument count.
-			SelectMusic.folder_number = convert[folder_number[folder_type]];		// 選曲画面がちょっと違うから。
+			// folder_number is a compact index into Folders; for the level carousel convert maps it
+			// back to the manager's index. The instrument carousel's index is the manager's own.
+			SelectMusic.folder_number = folder_type == 0 ? folder_number[0] : convert[folder_number[1]];		// 選曲画面がちょっと違うから。
 			
 			SoundManager.Instance.BGMFadeOut(gamenFadetime);
 			FadePanel.GetComponent<UIFader>().FadeIn(FadePanel, gamenFadetime, 0f);
