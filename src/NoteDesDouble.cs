@@ -97,12 +97,11 @@ public class NoteDesDouble : MonoBehaviour
 
 		if (DebugManager.isAutoDelete || DebugManager.configAuto) {
 			// Auto play clears the pair as amazing while inside the amazing window; Notebool keeps
-			// the score from being added more than once.
+			// the score from being added more than once, and its branch below advances both lanes.
 			if (TargetTime - AmazingArea < NowTime && TargetTime + AmazingArea > NowTime) {
 				Destroy (NoteObjL);
 				if (Notebool == false) {
 					playEffect (3);
-					TbarL.NoteDesCount = TbarL.NoteDesCount + 1;
 					Notebool = true;
 					// A pair counts as two notes for combo and misses, but adds NoteScore only
 					// once.
@@ -138,8 +137,8 @@ public class NoteDesDouble : MonoBehaviour
 			if (Notebool == false) {
 				ScoreChanger = 0f;
 				StatusUIManager.judge = 0;
-				// A late hit beyond SafeArea but within MissArea matches no branch, so it keeps
-				// judge 0 (miss).
+				// A late hit beyond SafeArea but within MissArea is a miss: judge 0, no score, combo
+				// reset.
 				if (TargetTime - AmazingArea < NowTime && TargetTime + AmazingArea > NowTime) {
 					playEffect (3);
 					ScoreChanger = 1f;
@@ -152,12 +151,14 @@ public class NoteDesDouble : MonoBehaviour
 					playEffect (1);
 					ScoreChanger = 0.5f;
 					StatusUIManager.judge = 1;
+				} else {
+					ResultManager.missCount += 2;
 				}
 
 				StatusUIManager.noteType = 5;
 				StatusUIManager.judgeCount += 1;
-				ResultManager.score = ResultManager.score + NoteScore;
-				ResultManager.combo += 2;
+				ResultManager.score = ResultManager.score + NoteScore * ScoreChanger;
+				ResultManager.combo = ScoreChanger > 0 ? ResultManager.combo + 2 : 0;
 			}
 			// Stays set for one more frame; the next frame that fails the touch test advances both
 			// lane queues and removes the pair.

@@ -216,10 +216,10 @@ public class NoteDesLongOld : MonoBehaviour {
 		} else if (NowTime >= TargetTimeEnd + SafeArea) {
 			Debug.Log ("MissStart," + NowTime + "," + TargetTimeStart);
 			StatusUIManager.judge = 0;
-			StatusUIManager.judgeCount += 2;
+			StatusUIManager.judgeCount += Notebool ? 1 : 2;	// a start already judged counts once more, for the end
 			Tbar.NoteDesCount++;
 			ResultManager.combo = 0;
-			ResultManager.missCount+=2;
+			ResultManager.missCount += Notebool ? 1 : 2;
 
 			Destroy(effectObj);
 

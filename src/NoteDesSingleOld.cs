@@ -97,9 +97,7 @@ public class NoteDesSingleOld : MonoBehaviour {
                     //effect
                     playEffect(3);
 
-					// Auto hits advance the lane queue right away, since the touch path's
-					// follow-up branch does not run for them.
-					Tbar.NoteDesCount++;
+					// The Notebool branch below advances the lane queue, as for a touch.
 					Notebool = true;
 					ResultManager.combo++;
 					ResultManager.score = ResultManager.score + StatusUIManager.noteScore;
@@ -174,6 +172,7 @@ public class NoteDesSingleOld : MonoBehaviour {
                     StatusUIManager.judgeCount++;
 					ResultManager.combo = 0;
                     ResultManager.missCount++;
+                    calcPairValue(0);
                     Debug.Log("Miss,"+NowTime+","+TargetTime);
 					Tbar.NoteDesCount++;
 					Destroy (this.gameObject);
@@ -207,6 +206,7 @@ public class NoteDesSingleOld : MonoBehaviour {
 			Tbar.NoteDesCount++;
 			ResultManager.combo = 0;
 			ResultManager.missCount++;
+			calcPairValue(0);
 
 			Destroy (this.gameObject);
 
