@@ -432,26 +432,31 @@ public class StatusUIManager : MonoBehaviour {
 		if(singleCount > tmpSingleCount && isSingleOK == true){
 			atomSourceSE.Play("Clap1_short");
 			isSingleOK = false;
+			tmpSingleCount = singleCount;
 		}
 
 		if(doubleCount > tmpDoubleCount && isDoubleOK == true){
 			atomSourceSE.Play("Clap3");
 			isDoubleOK = false;
+			tmpDoubleCount = doubleCount;
 		}
 
 		if(swipeCount > tmpSwipeCount && isSwipeOK == true){
 			atomSourceSE.Play("SwipeSE2");
 			isSwipeOK = false;
+			tmpSwipeCount = swipeCount;
 		}
 
 		if(slideCount > tmpSlideCount && isSlideOK == true){
 			atomSourceSE.Play("Clap1_short");
 			isSlideOK = false;
+			tmpSlideCount = slideCount;
 		}
 
 		if(longCount > tmpLongCount && isLongOK == true){
 			atomSourceSE.Play("Long");
 			isLongOK = false;
+			tmpLongCount = longCount;
 		}
 
 	}
