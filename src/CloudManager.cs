@@ -19,7 +19,6 @@ public class CloudManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // プレイヤーの名前をインプットフィールドにセット
-        // Read from PreviewLabs.PlayerPrefs, the store ResultManager reads (was UnityEngine's).
         GameObject.Find("NameInput").GetComponent<InputField>().text = PreviewLabs.PlayerPrefs.GetString(PLAYER_NAME_KEY);
 	}
     
@@ -43,7 +42,7 @@ public class CloudManager : MonoBehaviour {
                 // 検索成功時の処理
                 // データストアに列が該当なかった時は新規データを作成
                 if (objList.Count == 0) {
-                    cloudObj = new NCMBObject("ScoreRanking"); // a new row each time: the one field object, once saved, was overwritten by the next entry
+                    cloudObj = new NCMBObject("ScoreRanking"); // a new row for each new entry
                     cloudObj["musicname"] = musicName;
                     cloudObj["level"] = level;
                     cloudObj["playername"] = playerName;
@@ -209,7 +208,7 @@ public class CloudManager : MonoBehaviour {
 
     /** プレイヤー名の保存*/
     private void savePlayerName(string s){
-        // Saved to PreviewLabs.PlayerPrefs, where ResultManager reads "playerName" (was UnityEngine's).
+        // ResultManager reads "playerName" from the same store.
         PreviewLabs.PlayerPrefs.SetString (PLAYER_NAME_KEY, s);
         PreviewLabs.PlayerPrefs.Flush ();
     }

@@ -130,7 +130,7 @@ public class DelayManager : MonoBehaviour {
 
 		// マイナスの場合、5足して現在の値を算出する
 		else if (Config.Calib < 0) {
-			myDelay = -150 - (Config.Calib * 5); // was + : a minus setting moved the notes the same way as a plus one
+			myDelay = -150 - (Config.Calib * 5);
 		}
 
 		// プラスの場合、5引く

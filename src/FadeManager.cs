@@ -19,7 +19,7 @@ public class FadeManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        txt = GameObject.Find("Score");     // addValue wrote to txt, which nothing set
+        txt = GameObject.Find("Score");
 	}
     
     public void testAnime()
@@ -48,7 +48,7 @@ public class FadeManager : MonoBehaviour {
             URL = string.Empty;
         }
         yield return new WaitForSeconds(1.0f);
-        SocialConnector.SocialConnector.Share(text, URL, imagePath);    // it took the screenshot but never shared
+        SocialConnector.SocialConnector.Share(text, URL, imagePath);
     }
 
     /** スコアの表示*/

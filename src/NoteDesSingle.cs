@@ -243,7 +243,7 @@ public class NoteDesSingle : MonoBehaviour {
 			Tbar.NoteDesCount++;
             ResultManager.combo = 0;
 			ResultManager.missCount++;
-			calcPairValue(0); // its Miss case was never handed a miss
+			calcPairValue(0);
 			Destroy(this.gameObject);
 		}
     }

@@ -150,7 +150,7 @@ public class NoteDesSlide : MonoBehaviour {
 				Destroy(gameObject);
 			}
 			Notebool = true;
-		}else if(NowTime >= TargetTime + SafeArea && !Notebool) { // an auto-judged note was also counted a Miss
+		}else if(NowTime >= TargetTime + SafeArea && !Notebool) { // an auto-judged note is not a Miss
 			Debug.Log ("Miss," + NowTime + "," + TargetTime);
 			StatusUIManager.judge = 0;
 			StatusUIManager.judgeCount++;
@@ -159,7 +159,7 @@ public class NoteDesSlide : MonoBehaviour {
 			}
 			ResultManager.combo = 0;
 			ResultManager.missCount++;
-			calcPairValue(0); // its Miss case was never handed a miss
+			calcPairValue(0);
 			Destroy(gameObject);
 		}
 	}

@@ -198,7 +198,7 @@ public class NoteDesSwipe : MonoBehaviour {
 			Tbar.NoteDesCount++;
 			ResultManager.combo = 0;
 			ResultManager.missCount++;
-			calcPairValue(0); // its Miss case was never handed a miss
+			calcPairValue(0);
 			Destroy(gameObject);
 		}
 	}

@@ -125,8 +125,7 @@ public class NoteMaker : MonoBehaviour {
 			noteLong.BarNum = bar;
 			noteLong.noteSpeed = noteSpeed;
 			// NoteDesLong shows the end note when the BGM's time passes endTime, so both times are given on
-			// the BGM's clock at the moment the note leaves the centre (was: chart ms, so the end came with
-			// the start); only their difference times the hold.
+			// the BGM's clock at the moment the note leaves the centre; only their difference times the hold.
 			float shift = (noteDelay - bgmDelay - 7f / noteSpeed) * 1000f;
 			noteLong.startTime = int.Parse(row[0]) + shift;
 			noteLong.endTime = int.Parse(row[3]) + shift;

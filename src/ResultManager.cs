@@ -394,7 +394,7 @@ public class ResultManager : MonoBehaviour
 		iTween.MoveFrom(obj, iTween.Hash("x", dis_x, "time", 0.8f, "delay", order * delay));
 	}
 
-	private void rotateKeyValue(float value) // ValueTo sends floats; an int parameter never received them
+	private void rotateKeyValue(float value) // ValueTo sends floats
 	{
 		GameObject value_back = GameObject.Find("KeyValue");
 		value_back.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, value);
@@ -432,7 +432,7 @@ public class ResultManager : MonoBehaviour
 		if (!DebugManager.isAutoDelete && !DebugManager.configAuto)
 		{
 
-			if ((int)score > music.getHighScore(level)) // compared as saved, (int): a tie with a fraction showed "+ 0"
+			if ((int)score > music.getHighScore(level)) // compared as saved, (int)
 			{
 				// Posts only when this play beat the stored best. The value posted is the new
 				// score, and it is written locally right after the post is started.
@@ -448,7 +448,7 @@ public class ResultManager : MonoBehaviour
 				saveScoreRanking(GameInitializer.pureMusicname, GameInitializer.level, PreviewLabs.PlayerPrefs.GetString("playerName"), (int)music.getHighScore(level));//自己最高点よりも低得点の場合現在の自己最高点を保存
 				highScoreText.text = "- " + scoreDis.ToString();
 			}
-			else if ((int)score == music.getHighScore(level)) // (int) too, so such a tie still posts
+			else if ((int)score == music.getHighScore(level)) // (int) too, so a tie with a fraction still posts
 			{
 				saveScoreRanking(GameInitializer.pureMusicname, GameInitializer.level, PreviewLabs.PlayerPrefs.GetString("playerName"), (int)score);
 				highScoreText.text = string.Empty;

@@ -41,7 +41,7 @@ public class SNSShare : MonoBehaviour
             URL = string.Empty;
         }
         yield return new WaitForSeconds(1.0f);
-        SocialConnector.SocialConnector.Share(text, URL, imagePath);    // it took the screenshot but never shared
+        SocialConnector.SocialConnector.Share(text, URL, imagePath);
         // The Image comes back after a one-second wait, well after the capture has finished.
         GameObject.Find("TwitterShare").GetComponent<Image>().enabled = true;
     }

@@ -596,8 +596,7 @@ public class SelectFolder : MonoBehaviour {
 		for (int i = 0; i < availableFolderNumber; i ++) {
 			Folders[1][i] = MusicDataManager.Instance.Folders[1][convert[i]];
 		}
-		// Mended: the level labels kept the old folders, so a folder added by the unlock showed a
-		// neighbour's name; each button is relabelled from its slot, (i - center_obj[1]) places from centre.
+		// Each level button is relabelled from its slot, (i - center_obj[1]) places from centre.
 		for (int i = 0; i < FOLDER_BUTTON_NUMBER; i ++) {
 			LevelFolderName[i].text = Folders[1][(folder_number[1] + (i - center_obj[1] + 7) % 5 - 2 + FOLDER_NUMBER[1]) % FOLDER_NUMBER[1]].folderName.Replace("Level ", string.Empty);
 		}

@@ -139,8 +139,7 @@ public class StatusUIManager : MonoBehaviour {
 		player1JudgeText = GameObject.Find("P1Judge").GetComponent<Text>();
 		player2JudgeText = GameObject.Find("P2Judge").GetComponent<Text>();
 
-		// Mended: read the play's mode as GameInitializer set it (Config.Hard, or debugHardMode on the
-		// debug path); Config.Hard alone missed the debug path's hard mode.
+		// The play's mode as GameInitializer set it (Config.Hard, or debugHardMode on the debug path).
 		isHardMode = GameInitializer.isHardMode;
 
 		if(isHardMode){

@@ -25,7 +25,7 @@ public class TimingManager : MonoBehaviour {
 
     /** 初期化処理*/
     void initValue() {
-        BGMSet();   // BGMSet was never called, so the timing music never played
+        BGMSet();
     }
 
     /** BGM設定*/
@@ -40,7 +40,7 @@ public class TimingManager : MonoBehaviour {
 
     /** ノート生成*/
     private void createNote() {
-        if (GameTimeGet.gameTime > 3.0f && GameTimeGet.gameTime < 3.1 && newNote == null) {  // one note, not one each frame of the window
+        if (GameTimeGet.gameTime > 3.0f && GameTimeGet.gameTime < 3.1 && newNote == null) {  // one note for the whole window
             newNote = Instantiate(timingNote, new Vector3(-9.5f, 0, 0), Quaternion.identity);
             noteObjT = newNote.GetComponent<NoteDesTiming>();
             noteObjT.BarNum = 5;

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The play scene's HUD, hard-mode failure, pause menu, pair play and debug menu (jobs 18-20, 22, 23)
+/// The play scene's HUD, hard-mode failure, pause menu, pair play and debug menu
 /// on the EASY chart of "Fall into the sky" (68 notes; its first note, on a left bar, is judged
 /// about 5.5 s into the play, its second, on a right bar, 0.7 s later).
 /// </summary>

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 30-34: the timing screen, the other share buttons and the fade panel, the sound test,
+// The timing screen, the other share buttons and the fade panel, the sound test,
 // the long-note effect's animation events and the small HUD widgets.
 public class OtherScreensTests : GameTest
 {

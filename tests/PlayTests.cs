@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The play scene (jobs 12-17, 21) on the EASY chart of "Fall into the sky", whose notes reach their
+/// The play scene on the EASY chart of "Fall into the sky", whose notes reach their
 /// bars at game time (chart ms + 4130 - 150) / 1000: e.g. the single on lane 1 at 5.351 s.
 /// </summary>
 public class PlayTests : GameTest

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 24-29: the result screen, records and points, the score posted online, the result buttons,
+/// The result screen, records and points, the score posted online, the result buttons,
 /// the ranking screen and the score sync. The online store lives as long as the test run, so
 /// ranking tests use songs and players of their own.
 /// </summary>
