@@ -12,18 +12,18 @@ public class DeleteAnimation : MonoBehaviour {
 		part1 = gameObject.transform.FindChild ("LongParticle1").gameObject;
 		part2 = gameObject.transform.FindChild ("LongParticle2").gameObject;
 
-		float temp1 = Random.Range (-2f, 2f);
-		float temp2 = Random.Range (-2f, 2f);
+		float offsetX1 = Random.Range (-2f, 2f);
+		float offsetX2 = Random.Range (-2f, 2f);
 
 		float myPosX = gameObject.transform.position.x;
 		float myPosY = gameObject.transform.position.y;
 
 
 		iTween.MoveTo (part1, iTween.Hash (
-			"position", new Vector3 (temp1 + myPosX, 2f + myPosY, 0f),
+			"position", new Vector3 (offsetX1 + myPosX, 2f + myPosY, 0f),
 			"time", 0.05f));
 		iTween.MoveTo (part2, iTween.Hash (
-			"position", new Vector3 (temp2+myPosX, -2f+myPosY, 0f),
+			"position", new Vector3 (offsetX2+myPosX, -2f+myPosY, 0f),
 			"time", 0.05f));
 	}
 

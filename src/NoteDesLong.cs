@@ -396,11 +396,11 @@ public class NoteDesLong : MonoBehaviour {
 	void updateLineWidth(){
 		// The tween lasts as long as the note is held, so the line's far end widens from 0 to 1.5
 		// over the hold.
-		float oneSec = (endTime - startTime) / 1000f;
+		float holdTime = (endTime - startTime) / 1000f;
 		iTween.ValueTo(this.gameObject, iTween.Hash(
 			"from", 0f,
 			"to", 1.5f,
-			"time", oneSec,
+			"time", holdTime,
 			"onUpdate", "updateWidth"
 		));
 	}

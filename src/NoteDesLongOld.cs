@@ -282,11 +282,11 @@ public class NoteDesLongOld : MonoBehaviour {
 
 	void updateLineWidth(){
 		// The width tween spans the hold length, growing the far end from 0 to 1.5.
-		float oneSec = (endTime - startTime) / 1000f;
+		float holdTime = (endTime - startTime) / 1000f;
 		iTween.ValueTo(this.gameObject, iTween.Hash(
 			"from", 0f,
 			"to", 1.5f,
-			"time", oneSec,
+			"time", holdTime,
 			"onUpdate", "updateWidth"
 		));
 	}

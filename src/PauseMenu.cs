@@ -127,23 +127,23 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Letterboxes the camera to a 0.5625 height-to-width ratio. A 1080x2400 screen gives r2 about
-    /// 2.22, so height is 0.253 and the viewport is centred with y about 0.37.
+    /// Letterboxes the camera to a 0.5625 height-to-width ratio. A 1080x2400 screen gives
+    /// screenAspect about 2.22, so height is 0.253 and the viewport is centred with y about 0.37.
     /// </summary>
     void setAspect()
     {
         Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
-        float r = 0.5625f;
-        float r2 = (float)Screen.height / Screen.width;
+        float aspect = 0.5625f;
+        float screenAspect = (float)Screen.height / Screen.width;
         float width;
-        if (r > r2)
+        if (aspect > screenAspect)
         {
-            width = r2 / r;
+            width = screenAspect / aspect;
             camera.rect = new Rect((1f - width) * 0.5f, 0f, width, 1f);
         }
         else
         {
-            float height = r / r2;
+            float height = aspect / screenAspect;
             camera.rect = new Rect(0f, (1f - height) * 0.5f, 1f, height);
         }
 

@@ -639,18 +639,18 @@ public class ResultManager : MonoBehaviour
 	{
 
 		float aspect = 9.0f / 16.0f;
-		float sApect = (float)Screen.height / (float)Screen.width;
+		float screenAspect = (float)Screen.height / (float)Screen.width;
 		float sRatio;
 		// sRatio is the smaller of the two aspect ratios divided by the larger, so it is 1 for an
 		// exact 9:16 screen and drops as the screen shape departs from it. iPads are forced to
 		// 0.9.
-		if (aspect > sApect)
+		if (aspect > screenAspect)
 		{
-			sRatio = sApect / aspect;
+			sRatio = screenAspect / aspect;
 		}
 		else
 		{
-			sRatio = aspect / sApect;
+			sRatio = aspect / screenAspect;
 		}
 		if (SystemInfo.deviceModel.Contains("iPad"))
 		{

@@ -704,14 +704,14 @@ public class SelectMusic : MonoBehaviour
         float shitaY = migishita.GetComponent<RectTransform>().localPosition.y;
         float LeftX = LeftButton.GetComponent<RectTransform>().localPosition.x;
         float RightX = RightButton.GetComponent<RectTransform>().localPosition.x;
-        float midlleY = LeftButton.GetComponent<RectTransform>().localPosition.y;
+        float middleY = LeftButton.GetComponent<RectTransform>().localPosition.y;
         iTween.MoveTo(migiue, iTween.Hash("x", (migiuex + moveLength), "y", (ueY + moveLength), "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
         iTween.MoveTo(migishita, iTween.Hash("x", (migiuex + moveLength), "y", (shitaY - moveLength), "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
         iTween.MoveTo(hidariue, iTween.Hash("x", (hidariuex - moveLength), "y", (ueY + moveLength), "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
         iTween.MoveTo(hidarishita, iTween.Hash("x", (hidariuex - moveLength), "y", (shitaY - moveLength), "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
         //左右の矢印ボタンを移動
-        iTween.MoveTo(LeftButton, iTween.Hash("x", (LeftX - moveLength), "y", midlleY, "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
-        iTween.MoveTo(RightButton, iTween.Hash("x", (RightX + moveLength), "y", midlleY, "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
+        iTween.MoveTo(LeftButton, iTween.Hash("x", (LeftX - moveLength), "y", middleY, "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
+        iTween.MoveTo(RightButton, iTween.Hash("x", (RightX + moveLength), "y", middleY, "time", configFadeTime, "easeType", iTween.EaseType.linear, "isLocal", true));
 
         // Only the mask is cleared here. Swipes stay disabled while the config panel is open.
         StartCoroutine(this.DelayMethod<bool>(configFadeTime + 0.1f, MaskPanel.SetActive, false));
@@ -925,10 +925,10 @@ public class SelectMusic : MonoBehaviour
         }
 
         // スワイプ---------------------------------
-        Vector2 direction = new Vector2(0, 0);
+        Vector2 endPos = new Vector2(0, 0);
         // Flick is polled every frame even while input is blocked, so a gesture made during a flip
         // is not replayed afterward.
-        string result = swipe.Flick(ref direction);
+        string result = swipe.Flick(ref endPos);
         print(result);
 
         if (isFlickOK == true)

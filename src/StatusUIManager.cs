@@ -265,12 +265,12 @@ public class StatusUIManager : MonoBehaviour {
 		nowCombo = ResultManager.combo;
 
 		if(nowCombo > tmpCombo){
-			int tmp = nowCombo % 10;
-			int tmpTmp = tmpCombo % 10;
+			int lastDigit = nowCombo % 10;
+			int tmpLastDigit = tmpCombo % 10;
 
 			// The last digit going down means a multiple of 10 was passed, e.g. 18 to 21 gives 1 <
 			// 8, so the combo pulses.
-			if(tmp < tmpTmp){
+			if(lastDigit < tmpLastDigit){
 				iTween.ScaleTo(comboObj,iTween.Hash("scale", new Vector3(1.4f, 1.4f, 0), "time", 0.1f,
 					"looptype", "none", "oncomplete", "endComboEffect", "oncompletetarget", this.gameObject));
 			}

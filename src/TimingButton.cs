@@ -4,29 +4,29 @@ using UnityEngine.SceneManagement;
 
 public class TimingButton : MonoBehaviour {
 
-    private Slider valieSlider;     // スライダー
+    private Slider valueSlider;     // スライダー
 
 	// Use this for initialization
 	void Start () {
-        valieSlider = GameObject.Find("ValueSlider").GetComponent<Slider>();
+        valueSlider = GameObject.Find("ValueSlider").GetComponent<Slider>();
 	}
 
     /** プラスする*/
     public void plusTimingValue() {
         TimingManager.timingValue++;
-        valieSlider.value = TimingManager.timingValue;
+        valueSlider.value = TimingManager.timingValue;
     }
 
     /** マイナスする*/
     public void minusTimingValue() {
         TimingManager.timingValue--;
-        valieSlider.value = TimingManager.timingValue;
+        valueSlider.value = TimingManager.timingValue;
     }
 
     /** スライダー処理*/
     public void setSliderValue() {
-        TimingManager.timingValue = valieSlider.value;
-        valieSlider.value = TimingManager.timingValue;
+        TimingManager.timingValue = valueSlider.value;
+        valueSlider.value = TimingManager.timingValue;
     }
 
 }

@@ -29,9 +29,9 @@ public class TouchBar : MonoBehaviour{
 			Vector3 worldPosition =
 				Camera.main.ScreenToWorldPoint(touchPosition);
 
-			Collider2D lol = Physics2D.OverlapPoint(worldPosition);//引数として、タップしているWorld座標上の位置を渡してやる
-			if( lol ){
-				GameObject chkObj = lol.gameObject;//Hitしてたら、Hitしたオブジェクトを代入
+			Collider2D hit = Physics2D.OverlapPoint(worldPosition);//引数として、タップしているWorld座標上の位置を渡してやる
+			if( hit ){
+				GameObject chkObj = hit.gameObject;//Hitしてたら、Hitしたオブジェクトを代入
 				if( chkObj == this.gameObject ){
 					return true;//ObjがTouchされてたら、trueを返す
 				}
