@@ -144,7 +144,7 @@ public class CloudManager : MonoBehaviour {
      */
     public void displayRanking(int i,string name,int score){
         // ランキングオブジェクトの生成
-        rankingObj = Instantiate (rankingPrefab) as GameObject;
+        rankingObj = Instantiate (rankingPrefab);
         // ランキングオブジェクトの座標・親の設定
         rankingObj.transform.SetParent(GameObject.Find("Content").transform, false);
         // 順位の設定

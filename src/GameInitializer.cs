@@ -147,8 +147,8 @@ public class GameInitializer : MonoBehaviour
         Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
         float targetwidth = 16.0f;
         float targetheight = 9.0f;
-        float screenwidth = (float)Screen.width;
-        float screenheight = (float)Screen.height;
+        float screenwidth = Screen.width;
+        float screenheight = Screen.height;
 
         float target = targetheight / targetwidth;
         float screen = screenheight / screenwidth;

@@ -75,8 +75,7 @@ public class MySwipeManager : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 tmp = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
-            Vector3 viewportPoint = Camera.main.ScreenToViewportPoint(tmp);
+            Vector3 viewportPoint = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             // The viewport point (0 to 1) is moved to a centred origin and scaled to canvas units.
             // For example, viewport x 0.75 gives 1280 × 0.25 = 320.
             touchStartPos = new Vector3(canvasX * (viewportPoint.x - 0.5f), canvasY * (viewportPoint.y - 0.5f));
@@ -84,8 +83,7 @@ public class MySwipeManager : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            Vector3 tmp = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
-            Vector3 viewportPoint = Camera.main.ScreenToViewportPoint(tmp);
+            Vector3 viewportPoint = Camera.main.ScreenToViewportPoint(Input.mousePosition);
             touchEndPos = new Vector3(canvasX * (viewportPoint.x - 0.5f), canvasY * (viewportPoint.y - 0.5f));
             EndPos = touchEndPos;
             GetDirection();

@@ -184,8 +184,8 @@ public class NoteDesDouble : MonoBehaviour
 	/// default sprite.
 	/// </summary>
 	private void playEffect(int judgeNum){
-		GameObject effectL = (GameObject)Instantiate(touchEffect);
-		GameObject effectR = (GameObject)Instantiate(touchEffect);
+		GameObject effectL = Instantiate(touchEffect);
+		GameObject effectR = Instantiate(touchEffect);
 		renderL = effectL.GetComponent<SpriteRenderer>();
 		renderR = effectR.GetComponent<SpriteRenderer>();
 		switch (judgeNum)

@@ -376,8 +376,6 @@ public class NoteDesLong : MonoBehaviour {
 		longLineObj = new GameObject ();
 
 		longLineObj.transform.parent = this.gameObject.transform;
-		// This constructed LineRenderer is replaced by the component on the next line.
-		longLine = new LineRenderer ();
 		longLine = longLineObj.AddComponent<LineRenderer> ();
 		longLine.material = lineMaterial;
 		longLine.SetWidth (1.5f, 0.0f);

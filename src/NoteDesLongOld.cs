@@ -265,8 +265,6 @@ public class NoteDesLongOld : MonoBehaviour {
 		longLineObj = new GameObject ();
 
 		longLineObj.transform.parent = this.gameObject.transform;
-		// This LineRenderer is overwritten by the added component on the next line.
-		longLine = new LineRenderer ();
 		longLine = longLineObj.AddComponent<LineRenderer> ();
 		longLine.material = lineMaterial;
 		longLine.SetWidth (1.5f, 0.0f);

@@ -151,59 +151,59 @@ public class PauseMenu : MonoBehaviour
         // each name must exist in the scene.
         Vector3 pos = GameObject.Find("Header").transform.position;
         pos.z = 0f;
-        GameObject.Find("Header").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("Header").transform.position = pos;
 
         pos = GameObject.Find("TouchBarSideL").transform.position;
         pos.z = 0f;
-        GameObject.Find("TouchBarSideL").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("TouchBarSideL").transform.position = pos;
 
         pos = GameObject.Find("TouchBarSideR").transform.position;
         pos.z = 0f;
-        GameObject.Find("TouchBarSideR").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("TouchBarSideR").transform.position = pos;
 
         pos = GameObject.Find("TouchBarLineL").transform.position;
         pos.z = 0f;
-        GameObject.Find("TouchBarLineL").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("TouchBarLineL").transform.position = pos;
 
         pos = GameObject.Find("TouchBarLineR").transform.position;
         pos.z = 0f;
-        GameObject.Find("TouchBarLineR").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("TouchBarLineR").transform.position = pos;
 
         pos = GameObject.Find("PauseButton").transform.position;
         pos.z = 0f;
-        GameObject.Find("PauseButton").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("PauseButton").transform.position = pos;
 
         pos = GameObject.Find("Score").transform.position;
         pos.z = 0f;
-        GameObject.Find("Score").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("Score").transform.position = pos;
 
         pos = GameObject.Find("Judge").transform.position;
         pos.z = 0f;
-        GameObject.Find("Judge").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("Judge").transform.position = pos;
 
         pos = GameObject.Find("GageBarBase").transform.position;
         pos.z = 0f;
-        GameObject.Find("GageBarBase").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("GageBarBase").transform.position = pos;
 
         pos = GameObject.Find("GageMeter").transform.position;
         pos.z = 0f;
-        GameObject.Find("GageMeter").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("GageMeter").transform.position = pos;
 
         pos = GameObject.Find("GageBarLine").transform.position;
         pos.z = 0f;
-        GameObject.Find("GageBarLine").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("GageBarLine").transform.position = pos;
 
         pos = GameObject.Find("Combo").transform.position;
         pos.z = 0f;
-        GameObject.Find("Combo").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("Combo").transform.position = pos;
 
         pos = GameObject.Find("MusicName").transform.position;
         pos.z = 0f;
-        GameObject.Find("MusicName").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("MusicName").transform.position = pos;
 
         pos = GameObject.Find("MusicLevel").transform.position;
         pos.z = 0f;
-        GameObject.Find("MusicLevel").transform.position = new Vector3(pos.x, pos.y, pos.z);
+        GameObject.Find("MusicLevel").transform.position = pos;
     }
 
     /// <summary>

@@ -639,7 +639,7 @@ public class ResultManager : MonoBehaviour
 	{
 
 		float aspect = 9.0f / 16.0f;
-		float screenAspect = (float)Screen.height / (float)Screen.width;
+		float screenAspect = (float)Screen.height / Screen.width;
 		float sRatio;
 		// sRatio is the smaller of the two aspect ratios divided by the larger, so it is 1 for an
 		// exact 9:16 screen and drops as the screen shape departs from it. iPads are forced to

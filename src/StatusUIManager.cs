@@ -296,7 +296,6 @@ public class StatusUIManager : MonoBehaviour {
 			if(isAnimeCreated == false){
 				isAnimeCreated = true;
 
-				Canvas canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
 				GameObject fullcombo = Instantiate(fullComboAnime);
 				fullcombo.transform.SetParent(GameObject.Find("Canvas").transform,false);
 			}

@@ -44,8 +44,8 @@ public class TimingScene : MonoBehaviour {
         Camera camera = GameObject.Find("Main Camera").GetComponent<Camera>();
         float aspect = 0.5625f; // 16:9の例. 9.0f/16.0f
 
-        float w = (float)Screen.width;
-        float h = (float)Screen.height;
+        float w = Screen.width;
+        float h = Screen.height;
 
         float cur_aspect = h / w;
 
