@@ -171,9 +171,7 @@ public class MusicDataManager : SingletonMonoBehaviour<MusicDataManager>
 				Folders[1][i].Musics.Clear();
 				Folders[1][i].Difficulties.Clear();
 				
-				// 7 must stay equal to FOLDER_NUMBER_INSTRUMENT. Any instrument folder past it is
-				// never scanned.
-				for (int j = 0; j < 7; j++)
+				for (int j = 0; j < FOLDER_NUMBER_INSTRUMENT; j++)
 				{
 					if (Folders[0][j].folderIsUnLocked)
 					{
@@ -202,7 +200,7 @@ public class MusicDataManager : SingletonMonoBehaviour<MusicDataManager>
 		}
 
 		// select the folders on which Music exists
-		IsAvailableLevelFolder = new bool[13];
+		IsAvailableLevelFolder = new bool[FOLDER_NUMBER_LEVEL];
 		for (int i = 0; i < FOLDER_NUMBER_LEVEL; i++)
 		{
 			IsAvailableLevelFolder[i] = false;
@@ -245,8 +243,7 @@ public class MusicDataManager : SingletonMonoBehaviour<MusicDataManager>
 			Folders[1][i].Musics.Clear();
 			Folders[1][i].Difficulties.Clear();
 			
-			// 7 must stay equal to FOLDER_NUMBER_INSTRUMENT.
-			for (int j = 0; j < 7; j++)
+			for (int j = 0; j < FOLDER_NUMBER_INSTRUMENT; j++)
 			{
 				if (Folders[0][j].folderIsUnLocked)
 				{
@@ -274,7 +271,7 @@ public class MusicDataManager : SingletonMonoBehaviour<MusicDataManager>
 		}
 		
 		// select the folders on which Music exists
-		IsAvailableLevelFolder = new bool[13];
+		IsAvailableLevelFolder = new bool[FOLDER_NUMBER_LEVEL];
 		// Every folder is reset before counting, so a folder emptied by this rebuild is no longer
 		// reported as available.
 		for (int i = 0; i < FOLDER_NUMBER_LEVEL; i++)

@@ -24,7 +24,7 @@ public class SelectFolder : MonoBehaviour {
 	/// The comment is out of date; the entries are the folder counts that all wrap arithmetic uses.
 	/// The level count is replaced in Start by the number of available folders.
 	/// </summary>
-	private int[] FOLDER_NUMBER = {7, 13};				// 画面中央からフォルダの数の半分、小数点以下切り捨て
+	private int[] FOLDER_NUMBER = {MusicDataManager.FOLDER_NUMBER_INSTRUMENT, MusicDataManager.FOLDER_NUMBER_LEVEL};				// 画面中央からフォルダの数の半分、小数点以下切り捨て
 	/// <summary>
 	/// Which of the five buttons currently sits in the centre; it rotates as buttons are recycled
 	/// instead of the sprites shifting.
@@ -251,9 +251,7 @@ public class SelectFolder : MonoBehaviour {
 
 		// 単体移動で可変にする
 		iTween.ScaleTo(FolderButtons[folder_type][center_obj[folder_type]], iTween.Hash("x", smallScale, "y", smallScale, "time", moveTime, "easeType", iTween.EaseType.linear));
-		// % 5 matches FOLDER_BUTTON_NUMBER; changing the button count means changing these
-		// literals too.
-		iTween.ScaleTo(FolderButtons[folder_type][(center_obj[folder_type] + 1) % 5], iTween.Hash("x", 1, "y", 1, "time", moveTime, "easeType", iTween.EaseType.linear));
+		iTween.ScaleTo(FolderButtons[folder_type][(center_obj[folder_type] + 1) % FOLDER_BUTTON_NUMBER], iTween.Hash("x", 1, "y", 1, "time", moveTime, "easeType", iTween.EaseType.linear));
 
 		for (int i = 0; i < FOLDER_BUTTON_NUMBER; i++) {
 			float x = FolderButtons[folder_type][i].GetComponent<RectTransform>().localPosition.x;
@@ -293,13 +291,13 @@ public class SelectFolder : MonoBehaviour {
 
 		// 単体移動で可変にする
 		iTween.ScaleTo(FolderButtons[folder_type][center_obj[folder_type]], iTween.Hash("x", smallScale, "y", smallScale, "time", moveTime, "easeType", iTween.EaseType.linear));
-		iTween.ScaleTo(FolderButtons[folder_type][(center_obj[folder_type] - 1 + 5) % 5], iTween.Hash("x", 1, "y", 1, "time", moveTime, "easeType", iTween.EaseType.linear));
+		iTween.ScaleTo(FolderButtons[folder_type][(center_obj[folder_type] - 1 + FOLDER_BUTTON_NUMBER) % FOLDER_BUTTON_NUMBER], iTween.Hash("x", 1, "y", 1, "time", moveTime, "easeType", iTween.EaseType.linear));
 		
 		for (int i = 0; i < FOLDER_BUTTON_NUMBER; i++) {
 			float x = FolderButtons[folder_type][i].GetComponent<RectTransform>().localPosition.x;
 			if (i == FOLDER_BUTTON_NUMBER - 1) {
 				iTween.MoveTo(
-					FolderButtons[folder_type][4],
+					FolderButtons[folder_type][i],
 					iTween.Hash(
 						"x", x + moveLengthX,
 						"time", moveTime,
@@ -327,11 +325,11 @@ public class SelectFolder : MonoBehaviour {
 		// フォルダのをチェンジ
 		folder_number[folder_type] = (folder_number[folder_type] + 1) % FOLDER_NUMBER[folder_type];
 		// 中心の位置移動
-		center_obj[folder_type] = (center_obj[folder_type] + 1) % 5;
+		center_obj[folder_type] = (center_obj[folder_type] + 1) % FOLDER_BUTTON_NUMBER;
 		// フォルダ名をセットする
 		FolderName.text = Folders[folder_type][folder_number[folder_type]].folderName;
 		// ボタン変更
-		int i = ((center_obj[folder_type] - FOLDER_BUTTON_NUMBER / 2 - 1 + 5) % 5);
+		int i = ((center_obj[folder_type] - FOLDER_BUTTON_NUMBER / 2 - 1 + FOLDER_BUTTON_NUMBER) % FOLDER_BUTTON_NUMBER);
 		float y = FolderButtons[folder_type][i].transform.localPosition.y;
 		FolderButtons[folder_type][i].transform.localPosition = new Vector2(moveLengthX * 2f, y);
 		// 2つ先を探しておく
@@ -373,11 +371,11 @@ public class SelectFolder : MonoBehaviour {
 		// フォルダのをチェンジ
 		folder_number[folder_type] = (folder_number[folder_type] - 1 + FOLDER_NUMBER[folder_type]) % FOLDER_NUMBER[folder_type];
 		// 中心の位置移動
-		center_obj[folder_type] = (center_obj[folder_type] - 1 + 5) % 5;
+		center_obj[folder_type] = (center_obj[folder_type] - 1 + FOLDER_BUTTON_NUMBER) % FOLDER_BUTTON_NUMBER;
 		// フォルダ名をセットする
 		FolderName.text = Folders[folder_type][folder_number[folder_type]].folderName;
 		// ボタン変更
-		int i = ((center_obj[folder_type] + FOLDER_BUTTON_NUMBER / 2 + 1) % 5);
+		int i = ((center_obj[folder_type] + FOLDER_BUTTON_NUMBER / 2 + 1) % FOLDER_BUTTON_NUMBER);
 		float y = FolderButtons[folder_type][i].transform.localPosition.y;
 		FolderButtons[folder_type][i].transform.localPosition = new Vector2(moveLengthX * -2f, y);
 		// 2つ前を探しておく
@@ -598,7 +596,8 @@ public class SelectFolder : MonoBehaviour {
 		}
 		// Each level button is relabelled from its slot, (i - center_obj[1]) places from centre.
 		for (int i = 0; i < FOLDER_BUTTON_NUMBER; i ++) {
-			LevelFolderName[i].text = Folders[1][(folder_number[1] + (i - center_obj[1] + 7) % 5 - 2 + FOLDER_NUMBER[1]) % FOLDER_NUMBER[1]].folderName.Replace("Level ", string.Empty);
+			int offset = (i - center_obj[1] + FOLDER_BUTTON_NUMBER / 2 + FOLDER_BUTTON_NUMBER) % FOLDER_BUTTON_NUMBER - FOLDER_BUTTON_NUMBER / 2;
+			LevelFolderName[i].text = Folders[1][(folder_number[1] + offset + FOLDER_NUMBER[1]) % FOLDER_NUMBER[1]].folderName.Replace("Level ", string.Empty);
 		}
 		
 		SoundManager.Instance.PlaySE("unlock");
