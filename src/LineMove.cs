@@ -20,7 +20,7 @@ public class LineMove : MonoBehaviour
         Notespeed = 5.45f * GameInitializer.highSpeed;
 
         objectName = this.gameObject.name;
-        parentObj = base.transform.root.gameObject;
+        parentObj = transform.root.gameObject;
         if(objectName == "LineL"){
             direction = -1;
         }else{

@@ -112,7 +112,7 @@ public class NoteDesDouble : MonoBehaviour
 					StatusUIManager.judgeCount += 1;
 				}
 			} else if (TargetTime + MissArea < NowTime) {
-				Destroy (base.gameObject);
+				Destroy (gameObject);
 			}
 
 			if (TargetTime - AmazingArea < NowTime && TargetTime + AmazingArea > NowTime) {
@@ -125,7 +125,7 @@ public class NoteDesDouble : MonoBehaviour
 					StatusUIManager.noteType = 5;
 				}
 			} else if (TargetTime + MissArea < NowTime) {
-				Destroy (base.gameObject);
+				Destroy (gameObject);
 			}
 		} 
 
@@ -167,7 +167,7 @@ public class NoteDesDouble : MonoBehaviour
 			Notebool = false;
 			TbarL.NoteDesCount = TbarL.NoteDesCount + 1;
 			TbarR.NoteDesCount = TbarR.NoteDesCount + 1;
-			Destroy (base.gameObject);
+			Destroy (gameObject);
 		} else if (NowTime > TargetTime + SafeArea) {
 			StatusUIManager.judge = 0;
 			StatusUIManager.judgeCount += 1;
@@ -175,7 +175,7 @@ public class NoteDesDouble : MonoBehaviour
 			TbarR.NoteDesCount = TbarR.NoteDesCount + 1;
 			ResultManager.combo = 0;
 			ResultManager.missCount += 2;
-			Destroy (base.gameObject);		
+			Destroy (gameObject);		
 		}
 	}
 
